@@ -6,7 +6,6 @@ using UnityEngine;
 using com.ootii.Actors;
 using com.ootii.Actors.AnimationControllers;
 using com.ootii.Actors.Combat;
-using com.ootii.MotionControllerPacks;
 
 namespace com.ootii.MotionControllerPacks.Example
 {
@@ -42,6 +41,9 @@ namespace com.ootii.MotionControllerPacks.Example
             return lMotionController;
         }
 
+        /// <summary>
+        /// Runs the commands read from standard input until it ends.
+        /// </summary>
         public static void Main()
         {
             MotionController lMotionController = CreateArcher();
